@@ -47,7 +47,11 @@ namespace UnityEngine {
 			else log ("Scene '" + name + "' is not in the player's scenes");
 		}
 
-		internal static void Awake (Component c) { Call (c, "Awake"); }
+		internal static void Awake (Component c) {
+			if (c.awoken || !c.gameObject.activeInHierarchy || c.gameObject.IsPrefab) return;
+			c.awoken = true;
+			Call (c, "Awake");
+		}
 
 		static object Call (Component c, string method, params object[] args) {
 			MethodInfo m = c.GetType ().GetMethod (method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args.Select (a => a.GetType ()).ToArray (), null);

@@ -62,7 +62,11 @@ namespace UnityEngine {
 
 		public bool activeSelf { get { return activeSelf_; } }
 		public bool activeInHierarchy { get { return activeSelf_ && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		public void SetActive (bool value) { activeSelf_ = value; }
+		// a behaviour on an inactive object wakes when the object is first made active
+		public void SetActive (bool value) {
+			activeSelf_ = value;
+			if (value) foreach (GameObject g in new[] { this }.Concat (transform.Descendants ().Select (t => t.gameObject))) foreach (Component c in g.components.ToList ()) Engine.Awake (c);
+		}
 		internal bool IsPrefab { get { return transform.parent == null ? isPrefab : transform.parent.gameObject.IsPrefab; } }
 
 		public T AddComponent<T> () where T : Component { return (T)AddComponent (typeof (T)); }
@@ -70,7 +74,7 @@ namespace UnityEngine {
 			Component c = (Component)Activator.CreateInstance (type);
 			c.gameObject = this;
 			components.Add (c);
-			if (!IsPrefab) Engine.Awake (c);
+			Engine.Awake (c);
 			return c;
 		}
 
@@ -148,6 +152,7 @@ namespace UnityEngine {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Component : Object {
+		internal bool awoken;
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }

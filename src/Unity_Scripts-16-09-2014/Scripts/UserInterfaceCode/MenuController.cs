@@ -524,7 +524,7 @@ public class MenuController : MonoBehaviour {
 		if(CrossPlatformInput.IsObjectClickedUp (crashButton, true)) {
 
 			soundController.PlaySFX (SoundFX.Click);
-			PlayerPrefs.SetInt ("selectedMode", (int)GameMode.RunAndCrash);
+			PlayerPrefs.SetInt ("selectedMode", (int)GameMode.Crash);
 			SwitchToCarSelection ();
 		}
 
