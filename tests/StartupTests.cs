@@ -5,7 +5,7 @@ using Xunit;
 public class LoadingScreenTests {
 	[Fact]
 	public void PursuitWithSoundPlaysTheRadioThroughTheLoadAndOpensTheGame () {
-		Play play = new Play ("selectedMode=2", "sound=1", "controlType=0");
+		Play play = new Play ("sound=1", "controlType=0").Do ("tap startButton", "tap hotPursuitButton", "tap goButton", "wait 0.1");
 		Assert.True (play.Logged ("Analytics screen: Pursuit Mode"));
 		Assert.True (play.Logged ("Tilt Control"));
 		Assert.True (play.Logged ("Scene loaded: game"));
@@ -14,11 +14,11 @@ public class LoadingScreenTests {
 
 	[Fact]
 	public void OtherModesOrSoundOffLeaveTheRadioSilent () {
-		Play play = new Play ("selectedMode=1", "sound=1", "controlType=1");
+		Play play = new Play ("sound=1", "controlType=1").Do ("tap startButton", "tap longRunButton", "tap goButton", "wait 0.1");
 		Assert.True (play.Logged ("Analytics screen: Long Run Mode"));
 		Assert.True (play.Logged ("Button Control"));
 		Assert.Null (GameObject.Find ("RadioBegin"));
-		new Play ("selectedMode=2", "sound=0");
+		new Play ("sound=0").Do ("tap startButton", "tap hotPursuitButton", "tap goButton", "wait 0.1");
 		Assert.Null (GameObject.Find ("RadioBegin"));
 	}
 }
@@ -28,9 +28,8 @@ public class AdsManagerTests {
 
 	[Fact]
 	public void SavedConfigOfflineMakesABottomBannerAndInterstitials () {
-		Play play = new Play (config);
 		BannerView.last = null;
-		Assert.True (AdsManager.CreateManager ());
+		Play play = new Play (config);
 		Assert.True (play.Until (() => play.Logged ("Banner Ad Loaded"), 20));
 		Assert.Equal (AdPosition.Bottom, BannerView.last.position);
 		Assert.Equal ("banner-1", BannerView.last.adUnitId);
@@ -43,10 +42,9 @@ public class AdsManagerTests {
 
 	[Fact]
 	public void NoSavedConfigOfflineMakesNoAd () {
-		Play play = new Play ();
 		BannerView.last = null;
 		InterstitialAd.last = null;
-		Assert.True (AdsManager.CreateManager ());
+		Play play = new Play ();
 		play.Until (() => false, 3);
 		AdsManager.RequestInterstitialAd ();
 		Assert.Null (BannerView.last);
