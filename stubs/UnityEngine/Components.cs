@@ -132,8 +132,6 @@ namespace UnityEngine {
 
 	public class ParticleSystem : Component {
 		public bool enableEmission = true;
-		public bool isPlaying;
-		public void Play () { isPlaying = true; }
 	}
 
 	public class Animator : Behaviour {
@@ -172,7 +170,6 @@ namespace UnityEngine {
 	}
 
 	public class Renderer : Component {
-		public bool enabled = true;
 		public Material material = new Material ();
 	}
 }

@@ -18,8 +18,6 @@ namespace UnityEngine {
 		}
 		public static bool operator != (Object a, Object b) { return !(a == b); }
 		public static implicit operator bool (Object o) { return o != null; }
-		public override bool Equals (object o) { return ReferenceEquals (this, o); }
-		public override int GetHashCode () { return base.GetHashCode (); }
 
 		static GameObject GameObjectOf (Object o) { return o as GameObject ?? (o as Component)?.gameObject; }
 
@@ -31,16 +29,6 @@ namespace UnityEngine {
 		public static void Destroy (Object obj) { Destroy (obj, 0f); }
 		public static void Destroy (Object obj, float t) { Engine.destroyQueue.Add (new KeyValuePair<Object, float> (obj, Time.time + t)); }
 		public static void DontDestroyOnLoad (Object obj) { GameObjectOf (obj).kept = true; }
-
-		public static T FindObjectOfType<T> () where T : Object {
-			foreach (GameObject go in Engine.Live ()) {
-				if (go.activeInHierarchy) {
-					T c = go.GetComponent<T> ();
-					if (c != null) return c;
-				}
-			}
-			return null;
-		}
 	}
 
 	public class GameObject : Object {
@@ -89,15 +77,13 @@ namespace UnityEngine {
 			return Engine.Live ().FirstOrDefault (g => g.name == name && g.activeInHierarchy);
 		}
 
-		public void SendMessage (string method, SendMessageOptions options) { SendMessage (method, null, options); }
-		public void SendMessage (string method, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
+		public void SendMessage (string method, SendMessageOptions options) {
 			bool received = false;
 			foreach (Component c in components.ToArray ()) {
 				MethodInfo m = c.GetType ().GetMethod (method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 				if (m == null || !(c is MonoBehaviour)) continue;
 				received = true;
-				object result = m.Invoke (c, m.GetParameters ().Length == 0 ? null : new[] { value });
-				if (result is IEnumerator) ((MonoBehaviour)c).StartCoroutine ((IEnumerator)result);
+				m.Invoke (c, null);
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver) Debug.Log ("SendMessage " + method + " has no receiver!");
 		}
@@ -156,9 +142,7 @@ namespace UnityEngine {
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } }
 		public T GetComponent<T> () where T : Object { return gameObject.GetComponent<T> (); }
-		public Renderer renderer { get { return gameObject.renderer; } }
 		public void SendMessage (string method, SendMessageOptions options) { gameObject.SendMessage (method, options); }
 	}
 
@@ -193,13 +177,10 @@ namespace UnityEngine {
 			get { return parent_ == null ? localRotation : parent_.rotation * localRotation; }
 			set { localRotation = parent_ == null ? value : Quaternion.Inverse (parent_.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler (value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation (value); } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public int childCount { get { return children.Count; } }
-
-		public Transform Find (string name) { return children.FirstOrDefault (c => c.name == name); }
 		internal IEnumerable<Transform> Descendants () { return children.SelectMany (c => new[] { c }.Concat (c.Descendants ())); }
 	}
 
@@ -235,6 +216,5 @@ namespace UnityEngine {
 		}
 		public void StopCoroutine (string methodName) { coroutines.RemoveAll (c => c.methodName == methodName); }
 		public void StopCoroutine (IEnumerator routine) { coroutines.RemoveAll (c => c.stack.Contains (routine)); }
-		public void StopAllCoroutines () { coroutines.Clear (); }
 	}
 }

@@ -18,7 +18,7 @@ namespace UnityEngine {
 		internal static void Reset () { time = deltaTime = 0f; timeScale = 1f; frameCount = 0; }
 	}
 
-	public enum KeyCode { None, Escape }
+	public enum KeyCode { Escape }
 
 	public static class Input {
 		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode> ();
