@@ -5,12 +5,27 @@ using UnityEngine;
 
 public static class Scenes {
 	// as the build settings list them: the first one opens at start
-	public static readonly string[] order = { "menu", "loading" };
+	public static readonly string[] order = { "menu", "loading", "game" };
 	public const int numberOfCars = 5;
 
 	public static void Register () {
 		Engine.scenes ["menu"] = Menu;
 		Engine.scenes ["loading"] = Loading;
+		Engine.scenes ["game"] = Game;
+		Resources.Register ("Cars", Enumerable.Range (0, 3).Select (i => Body<AICarController> ("AICar" + i, 9, new Vector3 (2f, 1.5f, 4f)).gameObject).ToArray ());
+		Resources.Register ("Tiles", Prefab ("StraightTile", 10, new Vector3 (20f, 0.2f, 50f)), Prefab ("BendTile", 10, new Vector3 (20f, 0.2f, 50f)));
+	}
+
+	// a prefab on a layer, with a box of that size, or none
+	static GameObject Prefab (string name, int layer, Vector3 box) {
+		GameObject go = Engine.Prefab (new GameObject (name));
+		go.layer = layer;
+		if (box.sqrMagnitude > 0) go.AddComponent<BoxCollider> ().size = box;
+		return go;
+	}
+
+	static T Body<T> (string name, int layer, Vector3 box) where T : Component {
+		return Prefab (name, layer, box).AddComponent<T> ();
 	}
 
 	static GameObject Make (string name, Vector3 position, Transform parent = null) {
@@ -102,6 +117,73 @@ public static class Scenes {
 		menu.lockObject.SetActive (false);
 		menu.priceObject.SetActive (false);
 		menu.priceBgObject.SetActive (false);
+		go.SetActive (true);
+	}
+
+	static TextMesh Text (string name, float x, float y, GameObject parent) {
+		return Make (name, new Vector3 (x, y, 0), parent.transform).AddComponent<TextMesh> ();
+	}
+
+	// the world, followed by the main camera; the game's screen lies apart, seen by its own camera
+	static void Game () {
+		GameObject cam = Make ("Main Camera", Vector3.zero);
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera> ();
+		Make ("GUI Camera", new Vector3 (1000, 0, -10)).AddComponent<Camera> ();
+
+		GameObject heliObject = Make ("Helicopter", new Vector3 (0, 20, 100));
+		heliObject.SetActive (false);
+		HelicopterFollow heli = heliObject.AddComponent<HelicopterFollow> ();
+		heli.bulletPrefab = Prefab ("Bullet", 0, Vector3.zero);
+		heli.hitPrefab = Prefab ("BulletHit", 0, Vector3.zero);
+		heli.gunSoundClip = Make ("GunSound", Vector3.zero, heli.transform).AddComponent<AudioSource> ();
+		heli.bulletHitClip = Make ("BulletHitSound", Vector3.zero, heli.transform).AddComponent<AudioSource> ();
+		heli.engine = Make ("HelicopterEngine", Vector3.zero, heli.transform).AddComponent<AudioSource> ();
+		heli.tarrots = new[] { "LeftGun", "RightGun" }.Select (n => Make (n, Vector3.zero, heli.transform).AddComponent<ParticleSystem> ()).ToArray ();
+
+		GameObject go = Make ("LevelController", Vector3.zero);
+		go.SetActive (false);
+		LevelController level = heli.levelController = go.AddComponent<LevelController> ();
+		level.carDistanceLimit = 200f;
+		level.tileDistanceLimit = 150f;
+		level.cameraRange = 60f;
+		level.cameraFollow = cam.AddComponent<SmoothFollow> ();
+		level.cars = Enumerable.Range (0, numberOfCars).Select (i => Body<CarController> ("PlayerCar" + i, 8, new Vector3 (2f, 1.5f, 4f)).gameObject).ToArray ();
+		foreach (GameObject car in level.cars) car.AddComponent<GhostRace> ();
+		level.coinPrefab = Body<SphereCollider> ("Coin", 11, Vector3.zero).gameObject;
+		level.flarePrefab = Prefab ("Flare", 0, Vector3.zero);
+		level.softCrashEffectPrefab = Prefab ("SoftCrash", 0, Vector3.zero);
+		level.mediumCrashEffectPrefab = Prefab ("MediumCrash", 0, Vector3.zero);
+		level.hardCrashEffectPrefab = Prefab ("HardCrash", 0, Vector3.zero);
+		level.helicopter = heliObject;
+		level.heli = heli;
+		level.soundController = Sounds ();
+
+		GUIController gui = level.guiController = With<GUIController> ("GUI", 1000, 0);
+		gui.levelController = level;
+		gui.countDown = Make ("countDown", new Vector3 (1000, 2, 0));
+		gui.countDownText = Text ("countDownText", 1000, 2, gui.countDown);
+		gui.clock = Make ("clock", new Vector3 (1000, 4.5f, 0));
+		gui.timeText = Text ("timeText", 1000, 4.5f, gui.clock);
+		gui.healthBar = Make ("healthBar", new Vector3 (994, 4.5f, 0));
+		gui.moneyText = Text ("moneyText", 994, 3.5f, gui.gameObject);
+		gui.coinsText = Text ("coinsText", 994, 2.5f, gui.gameObject);
+		gui.pauseButton = Button ("pauseButton", 1007, 4);
+		gui.cameraButton = Button ("cameraButton", 1007, 2.5f);
+		gui.curtain = Make ("curtain", new Vector3 (1000, 0, 1));
+		gui.pauseScreen = Make ("pauseScreen", new Vector3 (1000, 0, 0));
+		gui.resumeButton = Button ("resumeButton", 1000, 0);
+		gui.resumeButton.transform.parent = gui.pauseScreen.transform;
+		gui.scoresScreen = Make ("scoresScreen", new Vector3 (1000, 0, 0));
+		gui.mileageScoreText = Text ("mileageScoreText", 1000, 1, gui.scoresScreen);
+		gui.moneyScoreText = Text ("moneyScoreText", 1000, 0.5f, gui.scoresScreen);
+		gui.coinsScoreText = Text ("coinsScoreText", 1000, 0, gui.scoresScreen);
+		gui.screenButtons = Make ("screenButtons", new Vector3 (1000, -2, 0));
+		gui.restartButton = Button ("restartButton", 997, -2);
+		gui.menuButton = Button ("menuButton", 1003, -2);
+		gui.restartButton.transform.parent = gui.menuButton.transform.parent = gui.screenButtons.transform;
+
+		heliObject.SetActive (true);
 		go.SetActive (true);
 	}
 

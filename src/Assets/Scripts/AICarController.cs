@@ -7,6 +7,7 @@ public class AICarController : MonoBehaviour {
 	float speed;
 	float distance;
 	bool isDriving;
+	Vector3 knockVelocity;
 
 	// startDistance is the part of the lane already behind the car
 	public void AssignWaypoint (int segmentId, float speed, float startDistance, Level level) {
@@ -15,6 +16,8 @@ public class AICarController : MonoBehaviour {
 		this.speed = speed;
 		distance = startDistance * waypoint.TotalPathLength;
 		isDriving = false;
+		knockVelocity = Vector3.zero;
+		gameObject.layer = 9;
 	}
 
 	public void StartCar () {
@@ -23,7 +26,18 @@ public class AICarController : MonoBehaviour {
 		Place ();
 	}
 
+	// hit by the player: the car leaves its lane spinning, and is no more traffic to crash into
+	public void KnockOut (Vector3 velocity) {
+
+		isDriving = false;
+		knockVelocity = velocity;
+		gameObject.layer = 0;
+	}
+
 	void Update () {
+
+		transform.position = transform.position + knockVelocity * Time.deltaTime;
+		knockVelocity = knockVelocity * Mathf.Max (1f - 2f * Time.deltaTime, 0);
 
 		if(!isDriving) {
 

@@ -13,3 +13,5 @@ public enum Music { Game }
 
 // the order of the sound effects in SoundController's sounds
 public enum SoundFX { Click, Buy, BulletHit, RadioEnd, Engine }
+
+public enum GameState { Starting, Playing, Paused, End, ScoreScreen }
