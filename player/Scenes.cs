@@ -16,11 +16,15 @@ public static class Scenes {
 		Resources.Register ("Tiles", Prefab ("StraightTile", 10, new Vector3 (20f, 0.2f, 50f)), Prefab ("BendTile", 10, new Vector3 (20f, 0.2f, 50f)));
 	}
 
-	// a prefab on a layer, with a box of that size, or none
+	// a prefab on a layer, with a box of that size standing on the ground, or none
 	static GameObject Prefab (string name, int layer, Vector3 box) {
 		GameObject go = Engine.Prefab (new GameObject (name));
 		go.layer = layer;
-		if (box.sqrMagnitude > 0) go.AddComponent<BoxCollider> ().size = box;
+		if (box.sqrMagnitude > 0) {
+			BoxCollider collider = go.AddComponent<BoxCollider> ();
+			collider.size = box;
+			collider.center = new Vector3 (0, box.y / 2f, 0);
+		}
 		return go;
 	}
 
@@ -136,10 +140,10 @@ public static class Scenes {
 		HelicopterFollow heli = heliObject.AddComponent<HelicopterFollow> ();
 		heli.bulletPrefab = Prefab ("Bullet", 0, Vector3.zero);
 		heli.hitPrefab = Prefab ("BulletHit", 0, Vector3.zero);
-		heli.gunSoundClip = Make ("GunSound", Vector3.zero, heli.transform).AddComponent<AudioSource> ();
-		heli.bulletHitClip = Make ("BulletHitSound", Vector3.zero, heli.transform).AddComponent<AudioSource> ();
-		heli.engine = Make ("HelicopterEngine", Vector3.zero, heli.transform).AddComponent<AudioSource> ();
-		heli.tarrots = new[] { "LeftGun", "RightGun" }.Select (n => Make (n, Vector3.zero, heli.transform).AddComponent<ParticleSystem> ()).ToArray ();
+		heli.gunSoundClip = Make ("GunSound", heliObject.transform.position, heli.transform).AddComponent<AudioSource> ();
+		heli.bulletHitClip = Make ("BulletHitSound", heliObject.transform.position, heli.transform).AddComponent<AudioSource> ();
+		heli.engine = Make ("HelicopterEngine", heliObject.transform.position, heli.transform).AddComponent<AudioSource> ();
+		heli.tarrots = new[] { "LeftGun", "RightGun" }.Select (n => Make (n, heliObject.transform.position, heli.transform).AddComponent<ParticleSystem> ()).ToArray ();
 
 		GameObject go = Make ("LevelController", Vector3.zero);
 		go.SetActive (false);

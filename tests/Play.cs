@@ -21,6 +21,9 @@ public class Play {
 		foreach (Type type in typeof (AdsManager).Assembly.GetTypes ())
 			foreach (FieldInfo f in type.GetFields (BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where (f => !f.IsInitOnly && !f.IsLiteral))
 				f.SetValue (null, f.FieldType.IsValueType ? Activator.CreateInstance (f.FieldType) : null);
+		GoogleMobileAds.Api.BannerView.last = null;
+		GoogleMobileAds.Api.InterstitialAd.last = null;
+		GooglePlayGames.PlayGamesPlatform.Instance.achievements.Clear ();
 		player = new Player (log.Add);
 	}
 

@@ -28,7 +28,6 @@ public class AdsManagerTests {
 
 	[Fact]
 	public void SavedConfigOfflineMakesABottomBannerAndInterstitials () {
-		BannerView.last = null;
 		Play play = new Play (config);
 		Assert.True (play.Until (() => play.Logged ("Banner Ad Loaded"), 20));
 		Assert.Equal (AdPosition.Bottom, BannerView.last.position);
@@ -42,8 +41,6 @@ public class AdsManagerTests {
 
 	[Fact]
 	public void NoSavedConfigOfflineMakesNoAd () {
-		BannerView.last = null;
-		InterstitialAd.last = null;
 		Play play = new Play ();
 		play.Until (() => false, 3);
 		AdsManager.RequestInterstitialAd ();

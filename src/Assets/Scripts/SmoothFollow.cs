@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// the camera follows the car smoothly from behind, from one of its views
+// the camera follows the car from behind, from one of its views, turning smoothly with it
 public class SmoothFollow : MonoBehaviour {
 
 	public Transform target;
@@ -10,26 +10,28 @@ public class SmoothFollow : MonoBehaviour {
 	public Vector3[] views = { new Vector3 (0, 4f, -9f), new Vector3 (0, 2f, -5f), new Vector3 (0, 10f, -14f) };
 
 	int view;
+	Quaternion heading = Quaternion.identity;
 
 	void LateUpdate () {
 
 		if(target) {
 
-			transform.position = Vector3.Lerp (transform.position, WantedPosition (), damping * Time.deltaTime);
-			transform.rotation = Quaternion.LookRotation (target.position - transform.position);
+			heading = Quaternion.Slerp (heading, target.rotation, damping * Time.deltaTime);
+			Place ();
 		}
 	}
 
-	Vector3 WantedPosition () {
+	void Place () {
 
-		return target.position + target.rotation * views[view];
+		transform.position = target.position + heading * views[view];
+		transform.rotation = Quaternion.LookRotation (target.position - transform.position);
 	}
 
-	// straight behind the target, with no smoothing
+	// straight behind the target
 	public void SetPosition () {
 
-		transform.position = WantedPosition ();
-		transform.rotation = Quaternion.LookRotation (target.position - transform.position);
+		heading = target.rotation;
+		Place ();
 	}
 
 	// -1 takes the next view
