@@ -102,7 +102,7 @@ public class Player {
 	}
 
 	public static string Describe (GameObject go) {
-		string s = go.name + ": " + (go.activeInHierarchy ? "active" : "inactive") + ", position " + go.transform.position;
+		string s = go.name + ": " + (go.activeInHierarchy ? "active" : "inactive") + ", position " + go.transform.position + (go.transform.localScale.x != 1f ? ", scale " + go.transform.localScale.x.ToString ("0.00") : "");
 		TextMesh text = go.GetComponent<TextMesh> ();
 		if (text != null) s += ", text \"" + text.text + "\"";
 		Animator animator = go.GetComponent<Animator> ();

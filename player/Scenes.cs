@@ -12,12 +12,12 @@ public static class Scenes {
 		Engine.scenes ["menu"] = Menu;
 		Engine.scenes ["loading"] = Loading;
 		Engine.scenes ["game"] = Game;
-		Resources.Register ("Cars", Enumerable.Range (0, 3).Select (i => Body<AICarController> ("AICar" + i, 9, new Vector3 (2f, 1.5f, 4f)).gameObject).ToArray ());
+		Resources.Register ("Cars", Enumerable.Range (0, 3).Select (i => Prefab ("AICar" + i, 9, new Vector3 (2f, 1.5f, 4f), typeof (AICarController))).ToArray ());
 		Resources.Register ("Tiles", Prefab ("StraightTile", 10, new Vector3 (20f, 0.2f, 50f)), Prefab ("BendTile", 10, new Vector3 (20f, 0.2f, 50f)));
 	}
 
-	// a prefab on a layer, with a box of that size standing on the ground, or none
-	static GameObject Prefab (string name, int layer, Vector3 box) {
+	// a prefab on a layer, with a box of that size standing on the ground (or none) and components
+	static GameObject Prefab (string name, int layer = 0, Vector3 box = default (Vector3), params System.Type[] components) {
 		GameObject go = Engine.Prefab (new GameObject (name));
 		go.layer = layer;
 		if (box.sqrMagnitude > 0) {
@@ -25,11 +25,8 @@ public static class Scenes {
 			collider.size = box;
 			collider.center = new Vector3 (0, box.y / 2f, 0);
 		}
+		foreach (System.Type type in components) go.AddComponent (type);
 		return go;
-	}
-
-	static T Body<T> (string name, int layer, Vector3 box) where T : Component {
-		return Prefab (name, layer, box).AddComponent<T> ();
 	}
 
 	static GameObject Make (string name, Vector3 position, Transform parent = null) {
@@ -39,78 +36,51 @@ public static class Scenes {
 		return go;
 	}
 
-	// a button: a collider to be touched and an animator for its clicked look
-	static GameObject Button (string name, float x, float y) {
-		GameObject go = Make (name, new Vector3 (x, y, 0));
-		go.AddComponent<BoxCollider> ().size = new Vector3 (2f, 1f, 1f);
-		go.AddComponent<Animator> ();
-		return go;
+	static T With<T> (string name, float x, float y, GameObject parent = null) where T : Component {
+		return Make (name, new Vector3 (x, y, 0), parent == null ? null : parent.transform).AddComponent<T> ();
 	}
 
-	static GameObject Texture (GameObject button) {
-		GameObject go = Make (button.name + "Texture", button.transform.position, button.transform);
-		go.AddComponent<Animator> ();
-		return go;
+	// an inspector value, set by the field's name
+	static void Set (object target, string field, object value) {
+		target.GetType ().GetField (field).SetValue (target, value);
 	}
 
-	static T With<T> (string name, float x, float y) where T : Component {
-		return Make (name, new Vector3 (x, y, 0)).AddComponent<T> ();
+	// buttons in rows of five from (x, y): a collider to be touched and an animator for the clicked look
+	static void Buttons (object target, float x, float y, GameObject parent, params string[] names) {
+		for (int i = 0; i < names.Length; i++) {
+			GameObject go = With<Animator> (names [i], x + i % 5 * 3.5f, y - i / 5 * 1.5f, parent).gameObject;
+			go.AddComponent<BoxCollider> ().size = new Vector3 (2f, 1f, 1f);
+			Set (target, names [i], go);
+		}
+	}
+
+	static Camera MakeCamera (string name, Vector3 position) {
+		return Make (name, position).AddComponent<Camera> ();
 	}
 
 	static SoundController Sounds () {
 		SoundController sounds = With<SoundController> ("SoundController", 0, 0);
-		sounds.music = Make ("Music", Vector3.zero, sounds.transform).AddComponent<AudioSource> ();
-		sounds.sounds = System.Enum.GetNames (typeof (SoundFX)).Select (n => Make (n, Vector3.zero, sounds.transform).AddComponent<AudioSource> ()).ToArray ();
+		sounds.music = With<AudioSource> ("Music", 0, 0, sounds.gameObject);
+		sounds.sounds = System.Enum.GetNames (typeof (SoundFX)).Select (n => With<AudioSource> (n, 0, 0, sounds.gameObject)).ToArray ();
 		return sounds;
 	}
 
 	// the camera looks at the buttons laid out in rows; the selected car stands at (-4, 8)
 	static void Menu () {
-		GameObject cam = Make ("Main Camera", new Vector3 (0, 8, -10));
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera> ();
+		MakeCamera ("Main Camera", new Vector3 (0, 8, -10)).gameObject.tag = "MainCamera";
 		GameObject go = Make ("MenuController", Vector3.zero);
 		go.SetActive (false);
 		MenuController menu = go.AddComponent<MenuController> ();
-		menu.startButtonTexture = Texture (menu.startButton = Button ("startButton", -7, 12));
-		menu.settingsButtonTexture = Texture (menu.settingsButton = Button ("settingsButton", -3.5f, 12));
-		menu.facebookButtonTexture = Texture (menu.facebookButton = Button ("facebookButton", 0, 12));
-		menu.infoButtonTexture = Texture (menu.infoButton = Button ("infoButton", 3.5f, 12));
-		menu.achievementsButtonTexture = Texture (menu.achievementsButton = Button ("achievementsButton", 7, 12));
-		menu.crashButton = Button ("crashButton", -7, 10.5f);
-		menu.longRunButton = Button ("longRunButton", -3.5f, 10.5f);
-		menu.hotPursuitButton = Button ("hotPursuitButton", 0, 10.5f);
-		menu.backButton = Button ("backButton", 3.5f, 10.5f);
-		menu.goButton = Button ("goButton", 7, 10.5f);
-		menu.leftButton = Button ("leftButton", -7, 9);
-		menu.priceBgObject = Button ("priceBgObject", 0, 9);
-		menu.lockObject = Button ("lockObject", 3.5f, 9);
-		menu.rightButton = Button ("rightButton", 7, 9);
-		menu.soundOnButton = Button ("soundOnButton", -7, 6);
-		menu.soundOffButton = Button ("soundOffButton", -3.5f, 6);
-		menu.musicOnButton = Button ("musicOnButton", 0, 6);
-		menu.musicOffButton = Button ("musicOffButton", 3.5f, 6);
-		menu.controlTypeTiltButton = Button ("controlTypeTiltButton", 7, 6);
-		menu.controlTypeTapButton = Button ("controlTypeTapButton", -7, 4.5f);
-		menu.soundOnPosition = Make ("soundOnPosition", new Vector3 (-7, 5.5f, 0)).transform;
-		menu.soundOffPosition = Make ("soundOffPosition", new Vector3 (-3.5f, 5.5f, 0)).transform;
-		menu.musicOnPosition = Make ("musicOnPosition", new Vector3 (0, 5.5f, 0)).transform;
-		menu.musicOffPosition = Make ("musicOffPosition", new Vector3 (3.5f, 5.5f, 0)).transform;
-		menu.controlTiltPosition = Make ("controlTiltPosition", new Vector3 (7, 5.5f, 0)).transform;
-		menu.controlTapPosition = Make ("controlTapPosition", new Vector3 (-7, 4, 0)).transform;
-		menu.soundTick = Make ("soundTick", Vector3.zero);
-		menu.musicTick = Make ("musicTick", Vector3.zero);
-		menu.controlTick = Make ("controlTick", Vector3.zero);
-		menu.menuButtonsContainer = With<Animator> ("menuButtonsContainer", 0, 0).gameObject;
-		menu.modeSelectionContainer = With<Animator> ("modeSelectionContainer", 0, 0).gameObject;
-		menu.carSelectionContainer = With<Animator> ("carSelectionContainer", 0, 0).gameObject;
-		menu.settingsButtonsContainer = With<Animator> ("settingsButtonsContainer", 0, 0).gameObject;
-		menu.priceObject = With<TextMesh> ("priceObject", 0, 8.5f).gameObject;
-		menu.coinsObject = With<TextMesh> ("coinsObject", 6, 13).gameObject;
-		menu.agility = With<Renderer> ("agility", 2, 8).gameObject;
-		menu.damage = With<Renderer> ("damage", 2, 7.5f).gameObject;
-		menu.health = With<Renderer> ("health", 2, 7).gameObject;
-		menu.background = Make ("background", new Vector3 (0, 4, 1));
+		string[] textured = { "startButton", "settingsButton", "facebookButton", "infoButton", "achievementsButton" };
+		Buttons (menu, -7, 12, null, textured.Concat (new[] { "crashButton", "longRunButton", "hotPursuitButton", "backButton", "goButton", "leftButton", "priceBgObject",
+			"lockObject", "rightButton", "soundOnButton", "soundOffButton", "musicOnButton", "musicOffButton", "controlTypeTiltButton", "controlTypeTapButton" }).ToArray ());
+		foreach (string n in textured) Set (menu, n + "Texture", With<Animator> (n + "Texture", 0, 0, (GameObject)menu.GetType ().GetField (n).GetValue (menu)).gameObject);
+		string[] ticks = { "soundOnPosition", "soundOffPosition", "musicOnPosition", "musicOffPosition", "controlTiltPosition", "controlTapPosition" };
+		for (int i = 0; i < ticks.Length; i++) Set (menu, ticks [i], Make (ticks [i], new Vector3 (i, 5, 0)).transform);
+		foreach (string n in new[] { "soundTick", "musicTick", "controlTick", "background" }) Set (menu, n, Make (n, Vector3.zero));
+		foreach (string n in new[] { "menuButtonsContainer", "modeSelectionContainer", "carSelectionContainer", "settingsButtonsContainer" }) Set (menu, n, With<Animator> (n, 0, 0).gameObject);
+		foreach (string n in new[] { "priceObject", "coinsObject" }) Set (menu, n, With<TextMesh> (n, 0, 14).gameObject);
+		foreach (string n in new[] { "agility", "damage", "health" }) Set (menu, n, With<Renderer> (n, 2, 8).gameObject);
 		menu.movingObjects = new GameObject[0];
 		menu.cars = Enumerable.Range (0, numberOfCars).Select (i => With<RotateAndMoveCars> ("car" + i, -4, 18.5f).gameObject).ToArray ();
 		menu.soundController = Sounds ();
@@ -124,26 +94,26 @@ public static class Scenes {
 		go.SetActive (true);
 	}
 
-	static TextMesh Text (string name, float x, float y, GameObject parent) {
-		return Make (name, new Vector3 (x, y, 0), parent.transform).AddComponent<TextMesh> ();
+	static void Loading () {
+		Make ("RadioBegin", Vector3.zero).AddComponent<AudioSource> ();
+		Make ("LoadingScreen", Vector3.zero).AddComponent<LoadingScreenController> ();
 	}
 
 	// the world, followed by the main camera; the game's screen lies apart, seen by its own camera
 	static void Game () {
-		GameObject cam = Make ("Main Camera", Vector3.zero);
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera> ();
-		Make ("GUI Camera", new Vector3 (1000, 0, -10)).AddComponent<Camera> ();
+		Camera cam = MakeCamera ("Main Camera", Vector3.zero);
+		cam.gameObject.tag = "MainCamera";
+		MakeCamera ("GUI Camera", new Vector3 (1000, 0, -10));
 
 		GameObject heliObject = Make ("Helicopter", new Vector3 (0, 20, 100));
 		heliObject.SetActive (false);
 		HelicopterFollow heli = heliObject.AddComponent<HelicopterFollow> ();
-		heli.bulletPrefab = Prefab ("Bullet", 0, Vector3.zero);
-		heli.hitPrefab = Prefab ("BulletHit", 0, Vector3.zero);
-		heli.gunSoundClip = Make ("GunSound", heliObject.transform.position, heli.transform).AddComponent<AudioSource> ();
-		heli.bulletHitClip = Make ("BulletHitSound", heliObject.transform.position, heli.transform).AddComponent<AudioSource> ();
-		heli.engine = Make ("HelicopterEngine", heliObject.transform.position, heli.transform).AddComponent<AudioSource> ();
-		heli.tarrots = new[] { "LeftGun", "RightGun" }.Select (n => Make (n, heliObject.transform.position, heli.transform).AddComponent<ParticleSystem> ()).ToArray ();
+		heli.bulletPrefab = Prefab ("Bullet");
+		heli.hitPrefab = Prefab ("BulletHit");
+		heli.gunSoundClip = With<AudioSource> ("GunSound", 0, 20, heliObject);
+		heli.bulletHitClip = With<AudioSource> ("BulletHitSound", 0, 20, heliObject);
+		heli.engine = With<AudioSource> ("HelicopterEngine", 0, 20, heliObject);
+		heli.tarrots = new[] { "LeftGun", "RightGun" }.Select (n => With<ParticleSystem> (n, 0, 20, heliObject)).ToArray ();
 
 		GameObject go = Make ("LevelController", Vector3.zero);
 		go.SetActive (false);
@@ -151,48 +121,25 @@ public static class Scenes {
 		level.carDistanceLimit = 200f;
 		level.tileDistanceLimit = 150f;
 		level.cameraRange = 60f;
-		level.cameraFollow = cam.AddComponent<SmoothFollow> ();
-		level.cars = Enumerable.Range (0, numberOfCars).Select (i => Body<CarController> ("PlayerCar" + i, 8, new Vector3 (2f, 1.5f, 4f)).gameObject).ToArray ();
-		foreach (GameObject car in level.cars) car.AddComponent<GhostRace> ();
-		level.coinPrefab = Body<SphereCollider> ("Coin", 11, Vector3.zero).gameObject;
-		level.flarePrefab = Prefab ("Flare", 0, Vector3.zero);
-		level.softCrashEffectPrefab = Prefab ("SoftCrash", 0, Vector3.zero);
-		level.mediumCrashEffectPrefab = Prefab ("MediumCrash", 0, Vector3.zero);
-		level.hardCrashEffectPrefab = Prefab ("HardCrash", 0, Vector3.zero);
+		level.cameraFollow = cam.gameObject.AddComponent<SmoothFollow> ();
+		level.cars = Enumerable.Range (0, numberOfCars).Select (i => Prefab ("PlayerCar" + i, 8, new Vector3 (2f, 1.5f, 4f), typeof (CarController), typeof (GhostRace))).ToArray ();
+		level.coinPrefab = Prefab ("Coin", 11, default (Vector3), typeof (SphereCollider));
+		foreach (string n in new[] { "flare", "softCrashEffect", "mediumCrashEffect", "hardCrashEffect" }) Set (level, n + "Prefab", Prefab (n));
 		level.helicopter = heliObject;
 		level.heli = heli;
 		level.soundController = Sounds ();
 
 		GUIController gui = level.guiController = With<GUIController> ("GUI", 1000, 0);
 		gui.levelController = level;
-		gui.countDown = Make ("countDown", new Vector3 (1000, 2, 0));
-		gui.countDownText = Text ("countDownText", 1000, 2, gui.countDown);
-		gui.clock = Make ("clock", new Vector3 (1000, 4.5f, 0));
-		gui.timeText = Text ("timeText", 1000, 4.5f, gui.clock);
-		gui.healthBar = Make ("healthBar", new Vector3 (994, 4.5f, 0));
-		gui.moneyText = Text ("moneyText", 994, 3.5f, gui.gameObject);
-		gui.coinsText = Text ("coinsText", 994, 2.5f, gui.gameObject);
-		gui.pauseButton = Button ("pauseButton", 1007, 4);
-		gui.cameraButton = Button ("cameraButton", 1007, 2.5f);
-		gui.curtain = Make ("curtain", new Vector3 (1000, 0, 1));
-		gui.pauseScreen = Make ("pauseScreen", new Vector3 (1000, 0, 0));
-		gui.resumeButton = Button ("resumeButton", 1000, 0);
-		gui.resumeButton.transform.parent = gui.pauseScreen.transform;
-		gui.scoresScreen = Make ("scoresScreen", new Vector3 (1000, 0, 0));
-		gui.mileageScoreText = Text ("mileageScoreText", 1000, 1, gui.scoresScreen);
-		gui.moneyScoreText = Text ("moneyScoreText", 1000, 0.5f, gui.scoresScreen);
-		gui.coinsScoreText = Text ("coinsScoreText", 1000, 0, gui.scoresScreen);
-		gui.screenButtons = Make ("screenButtons", new Vector3 (1000, -2, 0));
-		gui.restartButton = Button ("restartButton", 997, -2);
-		gui.menuButton = Button ("menuButton", 1003, -2);
-		gui.restartButton.transform.parent = gui.menuButton.transform.parent = gui.screenButtons.transform;
+		foreach (string n in new[] { "countDown", "clock", "healthBar", "pauseScreen", "scoresScreen", "curtain", "screenButtons" }) Set (gui, n, Make (n, new Vector3 (1000, 0, 0)));
+		string[] texts = { "countDownText", "timeText", "moneyText", "coinsText", "mileageScoreText", "moneyScoreText", "coinsScoreText" };
+		GameObject[] parents = { gui.countDown, gui.clock, gui.gameObject, gui.gameObject, gui.scoresScreen, gui.scoresScreen, gui.scoresScreen };
+		for (int i = 0; i < texts.Length; i++) Set (gui, texts [i], With<TextMesh> (texts [i], 1000, 4 - i, parents [i]));
+		Buttons (gui, 994, 4, null, "pauseButton", "cameraButton");
+		Buttons (gui, 994, 0, gui.pauseScreen, "resumeButton");
+		Buttons (gui, 994, -2, gui.screenButtons, "restartButton", "menuButton");
 
 		heliObject.SetActive (true);
 		go.SetActive (true);
-	}
-
-	static void Loading () {
-		Make ("RadioBegin", Vector3.zero).AddComponent<AudioSource> ();
-		Make ("LoadingScreen", Vector3.zero).AddComponent<LoadingScreenController> ();
 	}
 }

@@ -54,6 +54,7 @@ public class GameTests {
 		float money = level.earnedMoney;
 		for (int i = 0; i < 49; i++) level.CheckNumberOfCarCrashes ();
 		CarAhead ();
+		Assert.NotNull (Player.Find ("hardCrashEffect(Clone)"));
 		Assert.True (level.earnedMoney - money >= 300f);
 		Assert.True (play.Logged ("achievement unlocked ACHIEVEMENT_ID_CRASHED_CARS"));
 		level.carHealth = 10f;
@@ -134,5 +135,8 @@ public class GameTests {
 		Assert.Equal (GameState.Starting, level.gameState);
 		Assert.True (InterstitialAd.last.isShown);
 		Assert.Equal (2, play.log.Count (l => l.Contains ("Play Crash")));
+		InterstitialAd.last = null;
+		play.Do ("wait 4", "tap pauseButton", "tap menuButton", "wait 0.1");
+		Assert.True (InterstitialAd.last.isShown);
 	}
 }

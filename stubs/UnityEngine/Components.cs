@@ -9,13 +9,12 @@ namespace UnityEngine {
 
 	public abstract class Collider : Component {
 		public Vector3 center;
-		public bool enabled = true;
 		// the distance along a ray to this collider, or -1
 		internal abstract float Hit (Vector3 origin, Vector3 direction, out Vector3 normal);
 		internal abstract bool Overlaps (Vector3 point, float radius);
 		public bool Raycast (Ray ray, out RaycastHit hit, float maxDistance) {
 			Vector3 direction = ray.direction.normalized, normal = Vector3.zero;
-			float t = enabled && gameObject.activeInHierarchy ? Hit (ray.origin, direction, out normal) : -1;
+			float t = gameObject.activeInHierarchy ? Hit (ray.origin, direction, out normal) : -1;
 			hit = new RaycastHit { point = ray.origin + direction * t, normal = normal, distance = t, collider = this };
 			return t >= 0 && t <= maxDistance;
 		}
@@ -76,7 +75,7 @@ namespace UnityEngine {
 
 	public static class Physics {
 		static IEnumerable<Collider> Colliders (int mask) {
-			return Engine.Live ().Where (g => g.activeInHierarchy && (mask & 1 << g.layer) != 0).SelectMany (g => g.components.OfType<Collider> ()).Where (c => c.enabled);
+			return Engine.Live ().Where (g => g.activeInHierarchy && (mask & 1 << g.layer) != 0).SelectMany (g => g.components.OfType<Collider> ());
 		}
 
 		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask) {

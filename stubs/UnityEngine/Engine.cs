@@ -59,10 +59,12 @@ namespace UnityEngine {
 			try {
 				return m.Invoke (c, args);
 			} catch (TargetInvocationException e) {
-				log (e.InnerException.GetType ().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace);
+				Print (e.InnerException);
 				return null;
 			}
 		}
+
+		static void Print (Exception e) { log (e.GetType ().Name + ": " + e.Message + "\n" + e.StackTrace); }
 
 		// OnApplicationPause, OnApplicationFocus: sent to every behaviour; those that return IEnumerator run as coroutines
 		public static void Broadcast (string method, bool value) {
@@ -109,28 +111,15 @@ namespace UnityEngine {
 		internal static void Step (MonoBehaviour b, Coroutine c) {
 			if (c.waitFor is WWW && !((WWW)c.waitFor).isDone) return;
 			if (c.waitFor is WaitForSeconds && Time.time < c.waitUntil) return;
-			if (c.waitFor is Coroutine && b.coroutines.Contains ((Coroutine)c.waitFor)) return;
-			c.waitFor = null;
-			while (c.stack.Count > 0) {
-				IEnumerator e = c.stack.Peek ();
-				bool more;
-				try {
-					more = e.MoveNext ();
-				} catch (Exception ex) {
-					log (ex.GetType ().Name + ": " + ex.Message + "\n" + ex.StackTrace);
-					more = false;
-					c.stack.Clear ();
-				}
-				if (!more) {
-					if (c.stack.Count > 0) c.stack.Pop ();
-					continue;
-				}
-				if (e.Current is IEnumerator) { c.stack.Push ((IEnumerator)e.Current); continue; }
-				c.waitFor = e.Current;
-				if (e.Current is WaitForSeconds) c.waitUntil = Time.time + ((WaitForSeconds)e.Current).seconds;
-				return;
+			bool more = false;
+			try {
+				more = c.routine.MoveNext ();
+			} catch (Exception e) {
+				Print (e);
 			}
-			b.coroutines.Remove (c);
+			if (!more) b.coroutines.Remove (c);
+			c.waitFor = c.routine.Current;
+			if (c.waitFor is WaitForSeconds) c.waitUntil = Time.time + ((WaitForSeconds)c.waitFor).seconds;
 		}
 	}
 }

@@ -37,7 +37,6 @@ namespace UnityEngine {
 		public int layer;
 		public string tag = "Untagged";
 		public Transform transform { get; private set; }
-		public GameObject gameObject { get { return this; } }
 
 		public GameObject () : this ("New Game Object") { }
 		public GameObject (string name) {
@@ -53,7 +52,7 @@ namespace UnityEngine {
 		// a behaviour on an inactive object wakes when the object is first made active
 		public void SetActive (bool value) {
 			activeSelf_ = value;
-			if (value) foreach (GameObject g in new[] { this }.Concat (transform.Descendants ().Select (t => t.gameObject))) foreach (Component c in g.components.ToList ()) Engine.Awake (c);
+			if (value) foreach (Component c in Tree ().SelectMany (g => g.components).ToList ()) Engine.Awake (c);
 		}
 		internal bool IsPrefab { get { return transform.parent == null ? isPrefab : transform.parent.gameObject.IsPrefab; } }
 
@@ -69,8 +68,9 @@ namespace UnityEngine {
 		public T GetComponent<T> () where T : Object { return (T)(object)GetComponent (typeof (T)); }
 		public Component GetComponent (Type type) { return components.FirstOrDefault (c => type.IsInstanceOfType (c) && !c.destroyed); }
 		public T[] GetComponentsInChildren<T> () where T : Component {
-			return new[] { this }.Concat (transform.Descendants ().Select (t => t.gameObject)).SelectMany (g => g.components.OfType<T> ()).ToArray ();
+			return Tree ().SelectMany (g => g.components.OfType<T> ()).ToArray ();
 		}
+		internal IEnumerable<GameObject> Tree () { return new[] { this }.Concat (transform.Descendants ().Select (t => t.gameObject)); }
 		public Renderer renderer { get { return GetComponent<Renderer> (); } }
 
 		public static GameObject Find (string name) {
@@ -97,16 +97,7 @@ namespace UnityEngine {
 			foreach (KeyValuePair<Object, Object> pair in map.Where (p => p.Key is Component && !(p.Key is Transform)).ToList ()) {
 				foreach (FieldInfo f in pair.Key.GetType ().GetFields (BindingFlags.Instance | BindingFlags.Public)) {
 					object value = f.GetValue (pair.Key);
-					if (value is Object && map.ContainsKey ((Object)value)) value = map [(Object)value];
-					else if (value is Array) {
-						Array array = (Array)((Array)value).Clone ();
-						for (int i = 0; i < array.Length; i++) {
-							Object o = array.GetValue (i) as Object;
-							if (!ReferenceEquals (o, null) && map.ContainsKey (o)) array.SetValue (map [o], i);
-						}
-						value = array;
-					}
-					f.SetValue (pair.Value, value);
+					f.SetValue (pair.Value, value is Object && map.ContainsKey ((Object)value) ? map [(Object)value] : value);
 				}
 			}
 			foreach (Object c in map.Values.ToList ()) if (c is Component) Engine.Awake ((Component)c);
@@ -185,7 +176,7 @@ namespace UnityEngine {
 	}
 
 	public class Coroutine {
-		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator> ();
+		internal IEnumerator routine;
 		internal string methodName;
 		internal object waitFor;
 		internal float waitUntil;
@@ -208,13 +199,12 @@ namespace UnityEngine {
 			return StartCoroutine ((IEnumerator)m.Invoke (this, m.GetParameters ().Length == 0 ? null : new[] { value }), methodName);
 		}
 		Coroutine StartCoroutine (IEnumerator routine, string methodName) {
-			Coroutine c = new Coroutine { methodName = methodName };
-			c.stack.Push (routine);
+			Coroutine c = new Coroutine { methodName = methodName, routine = routine };
 			coroutines.Add (c);
 			Engine.Step (this, c);
 			return c;
 		}
 		public void StopCoroutine (string methodName) { coroutines.RemoveAll (c => c.methodName == methodName); }
-		public void StopCoroutine (IEnumerator routine) { coroutines.RemoveAll (c => c.stack.Contains (routine)); }
+		public void StopCoroutine (IEnumerator routine) { coroutines.RemoveAll (c => c.routine == routine); }
 	}
 }
