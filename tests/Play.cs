@@ -14,7 +14,7 @@ public class Play {
 	public readonly Player player;
 
 	public Play (params string[] prefs) {
-		string path = Path.Combine (Path.GetTempPath (), "trafficcrash-" + Guid.NewGuid () + ".txt");
+		string path = Path.Combine (Path.GetTempPath (), "trafficcrash-test-prefs.txt");
 		File.WriteAllLines (path, prefs);
 		Environment.SetEnvironmentVariable ("PLAYERPREFS", path);
 		// a new process: the scripts' static fields start over
