@@ -49,7 +49,7 @@ namespace UnityEngine {
 					if (File.Exists (path)) {
 						foreach (string line in File.ReadAllLines (path).Where (l => l.Contains ('='))) {
 							int i = line.IndexOf ('=');
-							values [line.Substring (0, i)] = line.Substring (i + 1).Replace ("\\n", "\n").Replace ("\\\\", "\\");
+							values [line.Substring (0, i)] = Uri.UnescapeDataString (line.Substring (i + 1));
 						}
 					}
 				}
@@ -58,7 +58,7 @@ namespace UnityEngine {
 		}
 		static void Set (string key, string value) {
 			Values [key] = value;
-			File.WriteAllLines (path, values.Select (p => p.Key + "=" + p.Value.Replace ("\\", "\\\\").Replace ("\n", "\\n")));
+			File.WriteAllLines (path, values.Select (p => p.Key + "=" + Uri.EscapeDataString (p.Value)));
 		}
 		// forgets what was read, so that the file is read again (a new start of the player)
 		public static void Reload () { values = null; }

@@ -90,7 +90,6 @@ public class GUIController : MonoBehaviour {
 		coinsText.text = (coins < 0 ? (int)levelController.collectedCoins : coins).ToString ();
 	}
 
-	// the banner is shown on the pause screen only
 	public void TogglePause (bool isOn) {
 
 		pauseScreen.SetActive (isOn);
@@ -117,6 +116,7 @@ public class GUIController : MonoBehaviour {
 		}
 	}
 
+	// the restart and menu buttons and the banner are shown with the pause and score screens
 	void ShowScreenButtons (bool isOn) {
 
 		screenButtons.SetActive (pauseScreen.activeSelf || scoresScreen.activeSelf);
