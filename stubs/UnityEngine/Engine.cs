@@ -38,7 +38,7 @@ namespace UnityEngine {
 		}
 
 		public static void LoadScene (string name) {
-			foreach (GameObject go in Live ().Where (g => !g.kept && (g.transform.parent == null || !g.transform.parent.gameObject.kept))) Kill (go);
+			foreach (GameObject go in Live ().Where (g => !g.kept && g.transform.parent == null)) Kill (go);
 			objects.RemoveAll (g => g.destroyed);
 			loadedLevelName = name;
 			log ("Scene loaded: " + name);
