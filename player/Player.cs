@@ -2,6 +2,7 @@
 // first, runs frames of 1/45 s and turns the commands typed on standard input into touches, keys,
 // tilt, app pauses and waits, printing what the game logs.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -44,7 +45,7 @@ public class Player {
 			Engine.Frame ();
 			break;
 		case "press":
-			if (words.Length < 3 || !float.TryParse (words [1], out x) || !float.TryParse (words [2], out y)) { print ("usage: press X Y"); return; }
+			if (words.Length < 3 || !float.TryParse (words [1], NumberStyles.Float, CultureInfo.InvariantCulture, out x) || !float.TryParse (words [2], NumberStyles.Float, CultureInfo.InvariantCulture, out y)) { print ("usage: press X Y"); return; }
 			Input.Touch (true, new Vector3 (x, y, 0));
 			Engine.Frame ();
 			break;
@@ -53,7 +54,7 @@ public class Player {
 			Engine.Frame ();
 			break;
 		case "tilt":
-			if (!float.TryParse (arg, out x)) { print ("usage: tilt X"); return; }
+			if (!float.TryParse (arg, NumberStyles.Float, CultureInfo.InvariantCulture, out x)) { print ("usage: tilt X"); return; }
 			Input.acceleration = new Vector3 (x, 0, 0);
 			Engine.Frame ();
 			break;
@@ -69,7 +70,7 @@ public class Player {
 			Engine.Frame ();
 			break;
 		case "wait":
-			if (!float.TryParse (arg, out x)) { print ("usage: wait SECONDS"); return; }
+			if (!float.TryParse (arg, NumberStyles.Float, CultureInfo.InvariantCulture, out x)) { print ("usage: wait SECONDS"); return; }
 			Frames (x);
 			break;
 		case "show":
@@ -102,7 +103,7 @@ public class Player {
 	}
 
 	public static string Describe (GameObject go) {
-		string s = go.name + ": " + (go.activeInHierarchy ? "active" : "inactive") + ", position " + go.transform.position + (go.transform.localScale.x != 1f ? ", scale " + go.transform.localScale.x.ToString ("0.00") : "");
+		string s = go.name + ": " + (go.activeInHierarchy ? "active" : "inactive") + ", position " + go.transform.position + (go.transform.localScale.x != 1f ? ", scale " + go.transform.localScale.x.ToString ("0.00", CultureInfo.InvariantCulture) : "");
 		TextMesh text = go.GetComponent<TextMesh> ();
 		if (text != null) s += ", text \"" + text.text + "\"";
 		Animator animator = go.GetComponent<Animator> ();
@@ -110,7 +111,7 @@ public class Player {
 		AudioSource audio = go.GetComponent<AudioSource> ();
 		if (audio != null) s += audio.isPlaying ? ", playing" : ", silent";
 		Renderer renderer = go.GetComponent<Renderer> ();
-		if (renderer != null) s += ", texture offset " + renderer.material.mainTextureOffset.y.ToString ("0.0") + (renderer.material.mainTexture != null ? ", texture " + renderer.material.mainTexture.width + "x" + renderer.material.mainTexture.height : "");
+		if (renderer != null) s += ", texture offset " + renderer.material.mainTextureOffset.y.ToString ("0.0", CultureInfo.InvariantCulture) + (renderer.material.mainTexture != null ? ", texture " + renderer.material.mainTexture.width + "x" + renderer.material.mainTexture.height : "");
 		return s;
 	}
 }

@@ -20,7 +20,7 @@ public class GameTests {
 
 	[Fact]
 	public void ARunCountsDownThenDrivesAndTheRoadComesAndGoesAroundTheCamera () {
-		Play play = Run ("crashButton");
+		Play play = Run ("crashButton", "numberOfCollectedCoins=20");
 		Assert.Contains ("text \"3\"", play.Show ("countDownText"));
 		Assert.Equal (GameState.Starting, level.gameState);
 		play.Do ("wait 4");
@@ -32,6 +32,8 @@ public class GameTests {
 		Assert.True ((Camera.main.transform.position - car.position).magnitude < 12f);
 		Assert.True (level.mileage > 0.4f && level.earnedMoney >= level.mileage * 100f && level.collectedCoins > 0);
 		Assert.Contains ("text \"" + level.collectedCoins + "\"", play.Show ("coinsText"));
+		// the coins toward the achievement carry on from the last runs
+		Assert.Equal (20 + (int)level.collectedCoins, PlayerPrefs.GetInt ("numberOfCollectedCoins"));
 		Assert.False (level.level.RoadGroups [0].Roads [0].Tiles [0].IsOnTheScene);
 		Assert.True (level.level.RoadGroups [0].Roads [0].Tiles [12].IsOnTheScene);
 		Assert.Contains (Resources.FindObjectsOfTypeAll<AICarController> (), c => c.gameObject.activeInHierarchy);

@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -21,6 +23,23 @@ public class LevelTests {
 		Assert.Equal (10f, (last.GetPositionOnWaypoint (last.TotalPathLength + 10).position - end).magnitude, 2);
 		Assert.Equal (level.TileArraySize, level.RoadGroups.Sum (g => g.Roads.Sum (r => r.Tiles.Count)));
 		Assert.NotSame (level.Waypoints, level.WaypointsCopy);
+	}
+
+	[Fact]
+	public void FractionsReadTheSameWhereACommaSeparatesThem () {
+		new Play ();
+		string folder = Resources.folder;
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try {
+			string level = File.ReadAllText (Path.Combine (folder, "Level1.xml")).Replace ("LaneWidth=\"4\"", "LaneWidth=\"3.5\"");
+			Resources.folder = Directory.CreateTempSubdirectory ().FullName;
+			File.WriteAllText (Path.Combine (Resources.folder, "Level1.xml"), level);
+			CultureInfo.CurrentCulture = new CultureInfo ("de-DE");
+			Assert.Equal (3.5f, Level.Load (1).LaneWidth);
+		} finally {
+			Resources.folder = folder;
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

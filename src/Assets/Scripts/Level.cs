@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using System.Xml;
 
 // a level is read from Resources/Level<number>: its roads, one after the other, and their lanes, tiles and coins
@@ -22,10 +23,10 @@ public class Level {
 
 		Level level = new Level ();
 		level.Lanes = int.Parse (root.GetAttribute ("Lanes"));
-		level.LaneWidth = float.Parse (root.GetAttribute ("LaneWidth"));
-		float tileLength = float.Parse (root.GetAttribute ("TileLength"));
-		float spawnSpacing = float.Parse (root.GetAttribute ("SpawnSpacing"));
-		float coinSpacing = float.Parse (root.GetAttribute ("CoinSpacing"));
+		level.LaneWidth = float.Parse (root.GetAttribute ("LaneWidth"), CultureInfo.InvariantCulture);
+		float tileLength = float.Parse (root.GetAttribute ("TileLength"), CultureInfo.InvariantCulture);
+		float spawnSpacing = float.Parse (root.GetAttribute ("SpawnSpacing"), CultureInfo.InvariantCulture);
+		float coinSpacing = float.Parse (root.GetAttribute ("CoinSpacing"), CultureInfo.InvariantCulture);
 
 		Vector3 start = Vector3.zero;
 		float heading = 0, coinDistance = coinSpacing;
@@ -38,7 +39,7 @@ public class Level {
 
 			foreach(XmlElement roadNode in groupNode.GetElementsByTagName ("Road")) {
 
-				Road road = new Road { Start = start, Heading = heading, Length = float.Parse (roadNode.GetAttribute ("Length")), Turn = float.Parse (roadNode.GetAttribute ("Turn")) };
+				Road road = new Road { Start = start, Heading = heading, Length = float.Parse (roadNode.GetAttribute ("Length"), CultureInfo.InvariantCulture), Turn = float.Parse (roadNode.GetAttribute ("Turn"), CultureInfo.InvariantCulture) };
 				group.Roads.Add (road);
 
 				// tiles cover the road one after the other, each placed at its middle

@@ -614,6 +614,7 @@ public class LevelController : MonoBehaviour {
 	public void CheckCollectedCoins() 
 	{
 		numberOfCollectedCoins++;
+		PlayerPrefs.SetInt("numberOfCollectedCoins", numberOfCollectedCoins);
 		if(numberOfCollectedCoins >= 10000) 
 		{
 			googlePlayServices.CompleteAchievement("ACHIEVEMENT_ID_COLLECTED_COINS");
