@@ -37,8 +37,8 @@ public class HelicopterFollow : MonoBehaviour {
 		car = followCharacter.GetComponent<CarController> ();
 		carMult = Mathf.Sqrt (Mathf.Sqrt (car.speed - 40f));
 		StartCoroutine (FollowIt ());
-		isSounOn = levelController.soundController.isSoundOn;
-		if (isSounOn)
+		isSoundOn = levelController.soundController.isSoundOn;
+		if (isSoundOn)
 			engine.Play ();
 	}
 	
@@ -74,7 +74,7 @@ public class HelicopterFollow : MonoBehaviour {
 				if (Physics.Raycast (t.position, t.forward + t.right * Random.Range (-0.02f, 0.02f) + t.up * Random.Range (-0.02f, 0.02f), out hit, 200f, 1024 + 256)) {
 
 					if ((followCharacter.position - hit.point).magnitude < 5f) {
-						if (isSounOn) 
+						if (isSoundOn) 
 							gunSoundClip.Play ();
 
 						int cnt = 0;
@@ -135,5 +135,5 @@ public class HelicopterFollow : MonoBehaviour {
 		timer = Time.time;
 	}
 
-	bool isSounOn;
+	bool isSoundOn;
 }
