@@ -43,8 +43,7 @@ public class AdsManager : MonoBehaviour
 	}
 	IEnumerator DownloadConfig ()
 	{
-		string platform = string.Empty;
-		platform = "android";
+		string platform = "android";
 
 		
 		WWW www = new WWW ("https://adconfig.example/adconfig.aspx?app=" + WWW.EscapeURL (appName) + "&platform=" + platform);
@@ -104,7 +103,7 @@ public class AdsManager : MonoBehaviour
 				adsActive = true;
 				for (int i = 0; i < xmlDoc.DocumentElement.Attributes.Count; i++) {
 					XmlAttribute param = xmlDoc.DocumentElement.Attributes [i];
-					adParams [param.Name] = param.Value.ToLower () == "true" ? true : false;
+					adParams [param.Name] = param.Value.ToLower () == "true";
 					if (param.Name.ToLower () == "enabled" && param.Value.ToLower () == "false") {
 						adsActive = false;
 					}
@@ -191,7 +190,7 @@ public class AdsManager : MonoBehaviour
 
 	public static void RequestBannerAd ()
 	{
-		if (me && me != null && configLoaded && me.banner != null && Time.time > (me.lastBannerRefresh + me.interstitialDelay / 2))
+		if (me && configLoaded && me.banner != null && Time.time > (me.lastBannerRefresh + me.interstitialDelay / 2))
 		{
 			me.lastBannerRefresh = Time.time;
 			AdRequest request = new AdRequest.Builder().Build();
