@@ -11,7 +11,7 @@ public class AdsManager : MonoBehaviour
 	private static AdsManager me = null;
 	public string appName = "trafficcrash";
 	private Hashtable adHash;
-	private Hashtable currencyHash = new Hashtable();
+	private Hashtable adUnitIdHash = new Hashtable();
 	private Dictionary<string ,bool> adParams = new Dictionary<string ,bool>();
 	private bool initializeIt;
 	public enum Networks
@@ -129,7 +129,7 @@ public class AdsManager : MonoBehaviour
 							}
 							attr = node.Attributes ["Currency"];
 							if (attr != null) {
-								currencyHash [GetNetworkType (node.Name)] = attr.Value;
+								adUnitIdHash [GetNetworkType (node.Name)] = attr.Value;
 							}
 							int total = 0;
 							for (int j = 0; j < bannerKeys.Length; j++) {
@@ -169,7 +169,7 @@ public class AdsManager : MonoBehaviour
 	{
 		if (configLoaded)
 		{
-			string bannerId = me.currencyHash[Networks.ADMOB].ToString().Split(new char[]{','})[0];
+			string bannerId = me.adUnitIdHash[Networks.ADMOB].ToString().Split(new char[]{','})[0];
 			me.banner = new BannerView (bannerId, AdSize.SmartBanner, position == BannerPosition.BOTTOM ? AdPosition.Bottom : AdPosition.Top);
 			me.banner.AdLoaded += me.BannerAdLoaded;
 			me.banner.AdClosed += me.BannerAdClosed;
@@ -225,7 +225,7 @@ public class AdsManager : MonoBehaviour
 				
 				if (configLoaded)
 				{
-					string interId = me.currencyHash [Networks.ADMOB].ToString ().Split (new char[]{','})[1];
+					string interId = me.adUnitIdHash [Networks.ADMOB].ToString ().Split (new char[]{','})[1];
 					me.interstitial = new InterstitialAd (interId);
 					me.interstitial.AdLoaded += me.InterstitialAdLoaded;
 					me.interstitial.AdClosed += me.InterstitialAdClosed;

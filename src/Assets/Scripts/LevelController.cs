@@ -570,22 +570,22 @@ public class LevelController : MonoBehaviour {
 		}
 	}
 	
-	public void UpdateMileage(float a) 
+	public void UpdateMileage(float distance) 
 	{
-		mileage += a;
-		earnedMoney += a * 100f;
+		mileage += distance;
+		earnedMoney += distance * 100f;
 		guiController.SetMoney(-1f);
 	}
 	
-	public void UpdateMoney(float a)
+	public void UpdateMoney(float amount)
 	{
-		earnedMoney += a;
+		earnedMoney += amount;
 		guiController.SetMoney(-1f);
 	}
 	
-	public void UpdateCoin(int a) 
+	public void UpdateCoin(int amount) 
 	{
-		collectedCoins += a;
+		collectedCoins += amount;
 		guiController.SetCoins(-1);
 	}
 	
